@@ -81,7 +81,7 @@ namespace SaverXBMC
             SaveBackdrops(movieMVEE.Backdrops, mediaLocation);
             SaveTrailer(movieMVEE.Trailers, mediaLocation);
 
-            using (var sw = new StreamWriter(Path.Combine(mediaLocation, MovieFileName), false))
+            using (var sw = new StreamWriter(Path.Combine(File.Exists(mediaLocation) ? Path.GetDirectoryName(mediaLocation) : mediaLocation, MovieFileName), false))
             {
                 var xs = new XmlSerializer(typeof(movie));
                 xs.Serialize(sw, movieXBMC);
