@@ -64,9 +64,9 @@ namespace SaverXBMC
             movieXBMC.studio = movieMVEE.Studios.ToArray();
             movieXBMC.mpaa = movieMVEE.MPAARating;
             movieXBMC.rating = decimal.Parse(movieMVEE.Rating.ToString());
-            // Parsing through a string throws when the duration is outside 0 to 255, so a film
-            // longer than 255 minutes fails before any file is written.
-            movieXBMC.runtime = byte.Parse(movieMVEE.Duration.ToString());
+            // Parsing through a string throws when the duration is outside 0 to 65535, so such a
+            // film fails before any file is written.
+            movieXBMC.runtime = ushort.Parse(movieMVEE.Duration.ToString());
             movieXBMC.year = ushort.Parse(movieMVEE.Year.ToString());
             movieXBMC.plot = movieXBMC.outline = movieMVEE.Overview;
             // Cast members count as actors when their activity contains "act" in any case, and as
@@ -135,21 +135,19 @@ namespace SaverXBMC
 
         public override void SaveEpisode(string mediaLocation, Episode episodeMVEE)
         {
-            var fileInfo = new FileInfo(mediaLocation);
             var episodeXBMC = new episodedetails();
             episodeXBMC.actor = episodeMVEE.GuestStars.Select(gs => new episodedetailsActor { name = gs }).ToArray();
             episodeXBMC.director = episodeMVEE.Directors.ToArray();
-            // Episode and season numbers must lie between 0 and 255, or parsing throws.
-            episodeXBMC.episode = byte.Parse(episodeMVEE.Number.ToString());
+            // Episode and season numbers must lie between 0 and 65535, or parsing throws.
+            episodeXBMC.episode = ushort.Parse(episodeMVEE.Number.ToString());
             episodeXBMC.plot = episodeMVEE.Overview;
             episodeXBMC.rating = decimal.Parse(episodeMVEE.Rating.ToString());
-            episodeXBMC.season = byte.Parse(episodeMVEE.SeasonNumber.ToString());
+            episodeXBMC.season = ushort.Parse(episodeMVEE.SeasonNumber.ToString());
             episodeXBMC.title = episodeMVEE.Name;
 
             // The poster and the nfo file take the media file name with its extension removed, so
-            // "ep01.avi" gives "ep01.tbn" and "ep01.nfo". Replace removes every occurrence of the
-            // extension text, not just the last one.
-            SavePoster(episodeMVEE.Images, mediaLocation, fileInfo.Name.Replace(fileInfo.Extension, string.Empty) + ".tbn");
+            // "ep01.avi" gives "ep01.tbn" and "ep01.nfo".
+            SavePoster(episodeMVEE.Images, mediaLocation, Path.GetFileNameWithoutExtension(mediaLocation) + ".tbn");
 
             var directory = new DirectoryInfo(mediaLocation);
             // mediaLocation may be a file or a folder; for a file, output goes to its containing
@@ -159,7 +157,7 @@ namespace SaverXBMC
                 directory = directory.Parent;
             }
 
-            using (var sw = new StreamWriter(Path.Combine(directory.FullName, fileInfo.Name.Replace(fileInfo.Extension, string.Empty) + ".nfo"), false))
+            using (var sw = new StreamWriter(Path.Combine(directory.FullName, Path.GetFileNameWithoutExtension(mediaLocation) + ".nfo"), false))
             {
                 var xs = new XmlSerializer(typeof(episodedetails));
                 xs.Serialize(sw, episodeXBMC);

@@ -201,6 +201,31 @@ namespace SaverXBMC.Tests
             Assert.False(Directory.Exists(Path.Combine(folder, "extrafanart")));
         }
 
+        [Theory]
+        [InlineData("a.avi.b.avi", "a.avi.b")]
+        [InlineData("Pilot", "Pilot/Pilot")]
+        public void SaveEpisodeNamesItsFilesAfterTheMediaFileOrFolder(string media, string saved)
+        {
+            var episode = new Episode();
+            episode.Images.Add(Picture("e.jpg"));
+
+            new XBMC().SaveEpisode(media.EndsWith(".avi") ? Picture(media).LocalPath : Directory.CreateDirectory(Path.Combine(folder, media)).FullName, episode);
+
+            Assert.StartsWith("episodedetails:", Nfo(saved + ".nfo"));
+            Assert.Equal("e.jpg", Read(saved + ".tbn"));
+        }
+
+        [Fact]
+        public void NumbersOver255AreSaved()
+        {
+            var xbmc = new XBMC();
+            xbmc.SaveMovie(folder, new Movie { Duration = 271 });
+            xbmc.SaveEpisode(Picture("ep.avi").LocalPath, new Episode { Number = 300, SeasonNumber = 2010 });
+
+            Assert.Contains("|runtime=271|", Nfo("movie.nfo"));
+            Assert.Equal("episodedetails:episode=300|rating=0|season=2010", Nfo("ep.nfo"));
+        }
+
         #endregion
     }
 }
