@@ -9,7 +9,7 @@ using Xunit;
 namespace SaverXBMC.Tests
 {
     /// <summary>
-    /// Jobs of the add-in through new XBMC(), in one class so that the saved settings are never written in parallel
+    /// Saving and options of the add-in through new XBMC(), in one class so that the saved settings are never written in parallel
     /// </summary>
     public class XBMCTests : IDisposable
     {
@@ -60,7 +60,7 @@ namespace SaverXBMC.Tests
 
         #endregion
 
-        #region Jobs
+        #region Saving and options
 
         [Fact]
         public void SaveMovieWritesNfoAndArtBesideTheMediaFile()
@@ -174,7 +174,7 @@ namespace SaverXBMC.Tests
 
         #endregion
 
-        #region Rules
+        #region Pictures, file names and numbers
 
         [Fact]
         public void RemotePicturesAreNotCopied()
